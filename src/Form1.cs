@@ -300,7 +300,7 @@ namespace FieldCal
             {
                 // Pages tagged "OEM" in the designer are removed unless the Persona app setting is
                 // "OEM".
-                foreach (TabPage tp in this.tbTabs.TabPages)
+                foreach (TabPage tp in this.tbTabs.TabPages.Cast<TabPage>().ToList())
                 {
                     if (tp.Tag == "OEM")
                     {

@@ -1,0 +1,61 @@
+using System.Diagnostics;
+using System.Windows.Forms;
+
+namespace FieldCal
+{
+    /// <summary>
+    /// Links a command's standard output to a text box, so that a meter program can type its
+    /// readings where the 4-20mA calibration waits for them.
+    /// </summary>
+    public class LinkedProc
+    {
+        /// <summary>A running link: the command whose output feeds the box.</summary>
+        public class ALinkedProc
+        {
+            public Process Proc;
+        }
+
+        /// <summary>
+        /// Starts command (program and arguments split at the first space). Each output line
+        /// replaces the box's text, or is appended when append is set; with commit set, each line
+        /// also marks the box's value as entered (Tag "*"), as leaving the box does.
+        /// </summary>
+        public ALinkedProc MakeLink(TextBox box, string command, bool commit, bool append)
+        {
+            Process proc = new Process();
+            proc.StartInfo.FileName = command.Split(' ')[0];
+            proc.StartInfo.Arguments = command.Substring(proc.StartInfo.FileName.Length);
+            proc.StartInfo.UseShellExecute = false;
+            proc.StartInfo.RedirectStandardOutput = true;
+            proc.StartInfo.CreateNoWindow = true;
+            proc.OutputDataReceived += (sender, e) =>
+            {
+                if (e.Data == null)
+                {
+                    return;
+                }
+                box.BeginInvoke(new MethodInvoker(() =>
+                {
+                    box.Text = append ? box.Text + e.Data : e.Data;
+                    if (commit)
+                    {
+                        box.Tag = "*";
+                    }
+                }));
+            };
+            proc.Start();
+            proc.BeginOutputReadLine();
+            return new ALinkedProc { Proc = proc };
+        }
+
+        /// <summary>Ends the link's command.</summary>
+        public void CloseLink(ALinkedProc link)
+        {
+            if (!link.Proc.HasExited)
+            {
+                link.Proc.Kill();
+            }
+            link.Proc.Close();
+        }
+    }
+}
