@@ -1,0 +1,69 @@
+using System;
+using System.Linq;
+using System.Threading;
+using System.Windows.Forms;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace FieldCal.Tests
+{
+    /// <summary>
+    /// FieldCal as a user has it: Program.Main on its own thread, and the test as the user,
+    /// clicking and typing through the UI thread.
+    /// </summary>
+    public sealed class App : IDisposable
+    {
+        public readonly Form1 Form;
+        private readonly Thread thread;
+        private Exception ended;
+
+        public App()
+        {
+            thread = new Thread(() =>
+            {
+                try { typeof(Form1).Assembly.EntryPoint.Invoke(null, null); }
+                catch (Exception ex) { ended = ex; }
+            });
+            thread.SetApartmentState(ApartmentState.STA);
+            thread.Start();
+            Form = Wait(() => Application.OpenForms.OfType<Form1>().FirstOrDefault(f => f.IsHandleCreated && f.Visible), 20);
+            // Form1_Load binds the clone grid last
+            Wait(() => Ui(() => C<DataGridView>("dgvClone").DataSource != null));
+        }
+
+        public static T Wait<T>(Func<T> what, double seconds = 10)
+        {
+            DateTime until = DateTime.Now.AddSeconds(seconds);
+            while (true)
+            {
+                T got = what();
+                if (got != null && !got.Equals(false)) return got;
+                if (DateTime.Now > until) throw new TimeoutException("waited " + seconds + " s in vain");
+                Thread.Sleep(50);
+            }
+        }
+
+        public T Ui<T>(Func<T> what) => (T)Form.Invoke(what);
+        public void Ui(Action what) => Form.Invoke(what);
+        /// <summary>Starts a click whose handler blocks (a dialog, a wait for input) and returns at once.</summary>
+        public void Start(string button) => Form.BeginInvoke(new Action(() => C<Button>(button).PerformClick()));
+
+        public T C<T>(string name) where T : Control => (T)Form.Controls.Find(name, true).Single();
+        public string Text(string name) => Ui(() => C<Control>(name).Text);
+        public void Type(string name, string text) => Ui(() => C<Control>(name).Text = text);
+        public void Click(string name) => Ui(() => C<Button>(name).PerformClick());
+        public string Status => Ui(() => ((StatusStrip)C<Control>("statusStrip1")).Items["toolStripStatusLabel1"].Text);
+
+        /// <summary>Closes the window as the user does, and returns once Program.Main has returned.</summary>
+        public void Dispose()
+        {
+            if (thread.IsAlive)
+            {
+                Form.BeginInvoke(new Action(Form.Close));
+                Assert.True(thread.Join(20000), "the program did not end");
+            }
+            Assert.Null(ended);
+        }
+    }
+}
