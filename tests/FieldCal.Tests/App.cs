@@ -55,6 +55,20 @@ namespace FieldCal.Tests
         public void Click(string name) => Ui(() => C<Button>(name).PerformClick());
         public string Status => Ui(() => ((StatusStrip)C<Control>("statusStrip1")).Items["toolStripStatusLabel1"].Text);
 
+        /// <summary>Answers the dialog that is up (a message box) with its button of that text.</summary>
+        public void Answer(string button)
+        {
+            var dialog = Wait(() => Ui(() => Application.OpenForms.Cast<Form>().FirstOrDefault(f => f != Form && f.Visible)));
+            Ui(() => dialog.Controls.OfType<Button>().First(b => b.Text == button).PerformClick());
+        }
+
+        /// <summary>Connects to the meter's port as the user does.</summary>
+        public void Connect(Meter meter)
+        {
+            Type("cbPort", meter.Port);
+            Click("btnConnect");
+        }
+
         /// <summary>Closes the window as the user does, and returns once Program.Main has returned.</summary>
         public void Dispose()
         {
