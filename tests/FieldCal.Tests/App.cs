@@ -20,6 +20,8 @@ namespace FieldCal.Tests
 
         public App()
         {
+            // as stubs/run starts it: the reference programs of App.config are named from here
+            Environment.CurrentDirectory = Meter.Root;
             thread = new Thread(() =>
             {
                 try { typeof(Form1).Assembly.EntryPoint.Invoke(null, null); }
@@ -47,19 +49,35 @@ namespace FieldCal.Tests
         public T Ui<T>(Func<T> what) => (T)Form.Invoke(what);
         public void Ui(Action what) => Form.Invoke(what);
         /// <summary>Starts a click whose handler blocks (a dialog, a wait for input) and returns at once.</summary>
-        public void Start(string button) => Form.BeginInvoke(new Action(() => C<Button>(button).PerformClick()));
+        public void Start(string button) => Form.BeginInvoke(new Action(() => Show(button).PerformClick()));
 
         public T C<T>(string name) where T : Control => (T)Form.Controls.Find(name, true).Single();
         public string Text(string name) => Ui(() => C<Control>(name).Text);
         public void Type(string name, string text) => Ui(() => C<Control>(name).Text = text);
-        public void Click(string name) => Ui(() => C<Button>(name).PerformClick());
+        public void Click(string name) => Ui(() => Show(name).PerformClick());
+        /// <summary>Brings up the tab the control is on, as the user does before using it.</summary>
+        public Button Show(string name)
+        {
+            Button button = C<Button>(name);
+            for (Control c = button; c != null; c = c.Parent)
+                if (c is TabPage page) C<TabControl>("tbTabs").SelectedTab = page;
+            return button;
+        }
         public string Status => Ui(() => ((StatusStrip)C<Control>("statusStrip1")).Items["toolStripStatusLabel1"].Text);
 
-        /// <summary>Answers the dialog that is up (a message box) with its button of that text.</summary>
-        public void Answer(string button)
+        /// <summary>
+        /// Answers the dialog that is up with its button of that text; in a file dialog, the file
+        /// name is typed first.
+        /// </summary>
+        public void Answer(string button, string file = null)
         {
             var dialog = Wait(() => Ui(() => Application.OpenForms.Cast<Form>().FirstOrDefault(f => f != Form && f.Visible)));
-            Ui(() => dialog.Controls.OfType<Button>().First(b => b.Text == button).PerformClick());
+            Ui(() =>
+            {
+                if (file != null) dialog.Controls.OfType<ComboBox>().First(c => c.DropDownStyle != ComboBoxStyle.DropDownList).Text = file;
+                dialog.Controls.OfType<Button>().First(b => b.Text == button).PerformClick();
+            });
+            Wait(() => Ui(() => !dialog.Visible));
         }
 
         /// <summary>Connects to the meter's port as the user does.</summary>

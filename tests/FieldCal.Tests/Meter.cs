@@ -31,6 +31,7 @@ namespace FieldCal.Tests
             Directory.CreateDirectory(dir);
             Rig = Path.Combine(dir, "rig");
             Flow(3.0);
+            Environment.SetEnvironmentVariable("RIG", Rig);
             socat = Process.Start("socat", string.Format("pty,raw,echo=0,link={0} pty,raw,echo=0,link={1}/icaptor", Port, dir));
             App.Wait(() => File.Exists(Port) && File.Exists(dir + "/icaptor"));
             var info = new ProcessStartInfo("mono", string.Format("{0}/stubs/icaptor/bin/Debug/net48/icaptor.exe {1}/icaptor {2} {3}", Root, dir, Rig, id))
