@@ -1879,6 +1879,34 @@ namespace FieldCal
 
         private void btnCloneLoad_Click(object sender, EventArgs e)
         {
+            OpenFileDialog sfd = new OpenFileDialog();
+            sfd.CheckFileExists = true;
+            sfd.DefaultExt = "csv";
+            sfd.Title = "Load Clone Parameters from file";
+            if (sfd.ShowDialog() == DialogResult.OK)
+            {
+                using (CsvFileReader csv = new CsvFileReader(sfd.FileName, EmptyLineBehavior.NoColumns))
+                {
+                    List<string> ls = new List<string>();
+                    List<string> cols = new List<string>();
+
+                    // The file layout matches what Save writes: a header row, the column names,
+                    // then one row per register. Each value goes back to the row of the same Name.
+                    if (!csv.ReadRow(ls) || !csv.ReadRow(cols))
+                        return;
+                    while (csv.ReadRow(ls))
+                    {
+                        foreach (DataGridViewRow row in dgvClone.Rows)
+                        {
+                            if (ls[cols.IndexOf("Name")].Equals(row.Cells["Name"].Value))
+                            {
+                                row.Cells["Val"].Value = ls[cols.IndexOf("Val")];
+                            }
+                        }
+                    }
+                    statusmessage("Clone file loaded.  Press Write to send to device...");
+                }
+            }
         }
 
         private void btnWriteMFR_Click(object sender, EventArgs e)
