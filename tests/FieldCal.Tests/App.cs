@@ -1,4 +1,5 @@
 using System;
+using System.Configuration;
 using System.Linq;
 using System.Threading;
 using System.Windows.Forms;
@@ -18,8 +19,13 @@ namespace FieldCal.Tests
         private readonly Thread thread;
         private Exception ended;
 
-        public App()
+        public App(string persona = "Field")
         {
+            // the Persona of App.config, as a factory would set it in the program's config
+            var config = ConfigurationManager.OpenMappedExeConfiguration(new ExeConfigurationFileMap { ExeConfigFilename = AppDomain.CurrentDomain.SetupInformation.ConfigurationFile }, ConfigurationUserLevel.None);
+            config.AppSettings.Settings["Persona"].Value = persona;
+            config.Save();
+            ConfigurationManager.RefreshSection("appSettings");
             // as stubs/run starts it: the reference programs of App.config are named from here
             Environment.CurrentDirectory = Meter.Root;
             thread = new Thread(() =>
