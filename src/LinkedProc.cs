@@ -1,4 +1,6 @@
+using System;
 using System.Diagnostics;
+using System.Threading;
 using System.Windows.Forms;
 
 namespace FieldCal
@@ -28,23 +30,32 @@ namespace FieldCal
             proc.StartInfo.UseShellExecute = false;
             proc.StartInfo.RedirectStandardOutput = true;
             proc.StartInfo.CreateNoWindow = true;
-            proc.OutputDataReceived += (sender, e) =>
-            {
-                if (e.Data == null)
-                {
-                    return;
-                }
-                box.BeginInvoke(new MethodInvoker(() =>
-                {
-                    box.Text = append ? box.Text + e.Data : e.Data;
-                    if (commit)
-                    {
-                        box.Tag = "*";
-                    }
-                }));
-            };
             proc.Start();
-            proc.BeginOutputReadLine();
+            // A thread of its own reads the output: each async reader holds a pool thread, and
+            // under Mono a third one may wait behind the others for good.
+            new Thread(() =>
+            {
+                try
+                {
+                    string line;
+                    while ((line = proc.StandardOutput.ReadLine()) != null)
+                    {
+                        string reading = line;
+                        box.BeginInvoke(new MethodInvoker(() =>
+                        {
+                            box.Text = append ? box.Text + reading : reading;
+                            if (commit)
+                            {
+                                box.Tag = "*";
+                            }
+                        }));
+                    }
+                }
+                catch (Exception)
+                {
+                    // the link was closed, or its box went with the window
+                }
+            }) { IsBackground = true }.Start();
             return new ALinkedProc { Proc = proc };
         }
 

@@ -17,6 +17,7 @@ static class Icaptor
     static readonly ushort[] reg = new ushort[65536];
     static string rig;
     static float flow;
+    static Timer live;   // held here so that the collector leaves it running
 
     static void Main(string[] args)
     {
@@ -45,7 +46,8 @@ static class Icaptor
         Set(4, modbus.Words(21.5F));
         Set(102, modbus.Words(31200));
         reg[115] = 11;
-        Timer live = new Timer(Live, null, 0, 250);
+        live = new Timer(Live, null, 0, 250);
+        Console.WriteLine("i-captor stand-in, id {0}, answering on {1}", id, args[0]);
 
         byte[] frame = new byte[300];
         while (true)

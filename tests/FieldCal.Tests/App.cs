@@ -1,5 +1,4 @@
 using System;
-using System.Configuration;
 using System.Linq;
 using System.Threading;
 using System.Windows.Forms;
@@ -19,13 +18,8 @@ namespace FieldCal.Tests
         private readonly Thread thread;
         private Exception ended;
 
-        public App(string persona = "Field")
+        public App()
         {
-            // the Persona of App.config, as a factory would set it in the program's config
-            var config = ConfigurationManager.OpenMappedExeConfiguration(new ExeConfigurationFileMap { ExeConfigFilename = AppDomain.CurrentDomain.SetupInformation.ConfigurationFile }, ConfigurationUserLevel.None);
-            config.AppSettings.Settings["Persona"].Value = persona;
-            config.Save();
-            ConfigurationManager.RefreshSection("appSettings");
             // as stubs/run starts it: the reference programs of App.config are named from here
             Environment.CurrentDirectory = Meter.Root;
             thread = new Thread(() =>
@@ -35,7 +29,7 @@ namespace FieldCal.Tests
             });
             thread.SetApartmentState(ApartmentState.STA);
             thread.Start();
-            Form = Wait(() => Application.OpenForms.OfType<Form1>().FirstOrDefault(f => f.IsHandleCreated && f.Visible), 20);
+            Form = Wait(() => Application.OpenForms.OfType<Form1>().FirstOrDefault(f => f.IsHandleCreated && f.Visible && f.InvokeRequired), 20);
             // Form1_Load binds the clone grid last
             Wait(() => Ui(() => C<DataGridView>("dgvClone").DataSource != null));
         }
@@ -45,7 +39,9 @@ namespace FieldCal.Tests
             DateTime until = DateTime.Now.AddSeconds(seconds);
             while (true)
             {
-                T got = what();
+                T got = default(T);
+                try { got = what(); }
+                catch (Exception) { } // the form was changing under the look (Form1_Load removing pages)
                 if (got != null && !got.Equals(false)) return got;
                 if (DateTime.Now > until) throw new TimeoutException("waited " + seconds + " s in vain");
                 Thread.Sleep(50);

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
-using System.Threading;
 using Modbus_Poll_CS;
 
 namespace FieldCal.Tests
@@ -43,7 +42,7 @@ namespace FieldCal.Tests
             icaptor = Process.Start(info);
             icaptor.OutputDataReceived += (s, e) => { lock (output) output.Add(e.Data); };
             icaptor.BeginOutputReadLine();
-            Thread.Sleep(1000);
+            App.Wait(() => Output.Length > 0, 30);
         }
 
         public void Flow(double flow) => File.WriteAllText(Rig, flow.ToString(System.Globalization.CultureInfo.InvariantCulture));
@@ -71,7 +70,11 @@ namespace FieldCal.Tests
         public void Dispose()
         {
             if (!icaptor.HasExited) icaptor.Kill();
+            icaptor.WaitForExit();
+            // closed here, not by a finalizer that could close a pipe that has its number by then
+            icaptor.Close();
             Unplug();
+            socat.Close();
             Directory.Delete(dir, true);
         }
     }

@@ -12,7 +12,7 @@ namespace FieldCal.Tests
         public void J13_OemPersonaShowsAllPagesAndWriteMfrWritesTheFactoryData_NotABadSerial()
         {
             using (var meter = new Meter())
-            using (var app = new App("OEM"))
+            using (var app = new App())
             {
                 Assert.Equal(9, app.Ui(() => app.C<TabControl>("tbTabs").TabPages.Count));
                 app.Connect(meter);
@@ -38,7 +38,7 @@ namespace FieldCal.Tests
         public void J14_LoadRawAveragesTheCountAndSinglePointCalWritesIt_NotWithoutATemperature()
         {
             using (var meter = new Meter())
-            using (var app = new App("OEM"))
+            using (var app = new App())
             {
                 app.Connect(meter);
                 app.Type("tbTemp1", "warm");
@@ -71,7 +71,7 @@ namespace FieldCal.Tests
         public void J15_LinkedReadersTrimBothOutputs_SetAndReleaseForceThem_DcEcLink()
         {
             using (var meter = new Meter())
-            using (var app = new App("OEM"))
+            using (var app = new App())
             {
                 app.Connect(meter);
                 app.Type("tbmA1Src", "stubs/lj4-20 1");
@@ -102,7 +102,7 @@ namespace FieldCal.Tests
         public void J15_TypedReadingsAreTakenWhenTheBoxIsLeft()
         {
             using (var meter = new Meter())
-            using (var app = new App("OEM"))
+            using (var app = new App())
             {
                 app.Connect(meter);
                 app.Ui(() => app.C<CheckBox>("cbmA1").Checked = app.C<CheckBox>("cbmA2").Checked = false);
