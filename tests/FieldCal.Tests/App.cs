@@ -39,9 +39,7 @@ namespace FieldCal.Tests
             DateTime until = DateTime.Now.AddSeconds(seconds);
             while (true)
             {
-                T got = default(T);
-                try { got = what(); }
-                catch (Exception) { } // the form was changing under the look (Form1_Load removing pages)
+                T got = what();
                 if (got != null && !got.Equals(false)) return got;
                 if (DateTime.Now > until) throw new TimeoutException("waited " + seconds + " s in vain");
                 Thread.Sleep(50);
