@@ -550,8 +550,8 @@ namespace FieldCal
                 // were able to open the port at least!  Try to read a value (just to make sure there's something there)...
                 try
                 {
-                    // Connect reads the serial from the current mbid (42 unless a clone write
-                    // changed it). The cbMBid selection is not parsed here.
+                    // Connect talks to the Modbus ID picked in cbMBid: the number before its first space.
+                    mbid = byte.Parse(cbMBid.Text.Split(' ')[0]);
                     lblSerial.Text = string.Format("{0}", mb.ReadI32(mbid, 903));
                     lblLocation.Text = mb.ReadString(mbid, 910, 20);
                     tbLocation.Text = lblLocation.Text;

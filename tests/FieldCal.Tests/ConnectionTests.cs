@@ -24,19 +24,25 @@ namespace FieldCal.Tests
         }
 
         [Fact]
-        public void J3_DiscoverListsTheICaptorAndCountsIt_OrSaysThePortCannotOpen()
+        public void J3_DiscoverListsTheICaptorAndConnectTalksToThePick_OrSaysThePortCannotOpen()
         {
-            using (var meter = new Meter())
+            using (var meter = new Meter(id: 7))
             using (var app = new App())
             {
-                app.Type("cbPort", meter.Port);
-                app.Click("btnScan");
-                Assert.Equal(new[] { "42 i-captor 8675309:Test rig" }, app.Ui(() => app.C<ComboBox>("cbMBid").Items.Cast<string>().ToArray()));
-                Assert.Equal("1 Modbus Devices Detected.  Pick an i-captor and Connect.", app.Status);
-
                 app.Type("cbPort", "/dev/ttyUSB99");
                 app.Click("btnScan");
                 Assert.Equal("Can't open port [/dev/ttyUSB99]", app.Status);
+
+                app.Type("cbPort", meter.Port);
+                app.Click("btnScan");
+                Assert.Equal(new[] { "7 i-captor 8675309:Test rig" }, app.Ui(() => app.C<ComboBox>("cbMBid").Items.Cast<string>().ToArray()));
+                Assert.Equal("1 Modbus Devices Detected.  Pick an i-captor and Connect.", app.Status);
+
+                app.Ui(() => app.C<ComboBox>("cbMBid").SelectedIndex = 0);
+                app.Click("btnConnect");
+                Assert.Equal("Connect: Connected to SN 8675309 @ Test rig; set units and pipe or go on...", app.Status);
+                meter.Flow(1.5);
+                App.Wait(() => app.Text("lblFlow") == "1.500");
             }
         }
 
