@@ -23,8 +23,9 @@ namespace FieldCal
     public class Form1 : Form
     {
         /// <summary>
-        /// This also sizes vels and ints, sets the retry count in RETRY and the sample count in
-        /// LoadRawTemp, and is written to register 300. Changing it changes all of these.
+        /// This also sizes vels and ints (plus the zero point Finish appends), sets the retry count
+        /// in RETRY and the sample count in LoadRawTemp, and is written to register 300. Changing it
+        /// changes all of these.
         /// </summary>
         private const int CALPTSMAX = 10;
         // these constants let windows notify apps of usb devices
@@ -80,8 +81,8 @@ namespace FieldCal
         int Avg = 0;
         float refavg = 0F;
         float intavg = 0F;
-        float[] vels = new float[CALPTSMAX];
-        float[] ints = new float[CALPTSMAX];
+        float[] vels = new float[CALPTSMAX + 1];
+        float[] ints = new float[CALPTSMAX + 1];
 
         int mycalpt = 0;
         private static Process RefCollector = null;
@@ -691,7 +692,7 @@ namespace FieldCal
         {
             // Selecting the tab already restarts when step is -1. This call restarts again if
             // calibration was started but no point has been saved.
-            tbTabs.SelectedIndex = 2;
+            tbTabs.SelectedTab = tbCalibrate;
             if (step == 0)// restart calibration (fresh tab start when not yet calibrating, otherwise same cal point)
             {
                 btnRestart_Click(null, null);
@@ -710,7 +711,7 @@ namespace FieldCal
                         statusmessage("Select the reference and press Setup.");
                     }
                     break;
-                case 2:
+                case int _ when tbTabs.SelectedTab == tbCalibrate:
                     // Calibration restarts only the first time this tab is entered, so returning
                     // to it keeps the current point.
                     if (step == -1 || flowndx == -1)
@@ -1338,9 +1339,7 @@ namespace FieldCal
                     lblCur.Text = string.Format("{0}", mag);
                     lblstab.Text = string.Format("{0}", stab);
 
-                    // Index 2 counts from the tab pages still present, so it depends on which
-                    // OEM-tagged pages Form1_Load removed.
-                    if (tbTabs.SelectedIndex == 2 )  // cal mode...
+                    if (tbTabs.SelectedTab == tbCalibrate)  // cal mode...
                     {
                         if (cbAccurateMA.Checked)
                         {

@@ -57,6 +57,20 @@ namespace FieldCal.Tests
             }
         }
 
+        [Fact]
+        public void J8_NextOnReferenceConnectonOpensFlowCalibration()
+        {
+            using (var meter = new Meter())
+            using (var app = new App())
+            {
+                app.Connect(meter);
+                app.Click("btnGoFlowCal");
+                Assert.Equal("Flow Calibration", app.Ui(() => app.C<TabControl>("tbTabs").SelectedTab.Text));
+                Assert.Equal("Calibration Point 1 / 10", app.Text("tbProgress"));
+                App.Wait(() => meter.Output.Any(l => l.StartsWith("write 802 ")));
+            }
+        }
+
         static bool Calibrated(Meter meter) =>
             new[] { 821, 823 }.All(r => System.Math.Abs(0.02 * (short)meter.Written(r)[0]) <= 0.1) &&
             new[] { 820, 822 }.All(r => System.Math.Abs(0.002 * (short)meter.Written(r)[0]) <= 0.1);

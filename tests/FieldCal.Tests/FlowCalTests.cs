@@ -56,7 +56,7 @@ namespace FieldCal.Tests
         }
 
         [Fact]
-        public void J9_FinishSavesTheCsvAndWritesTheTable_Reading410WhenTheLastPointIsNotZero()
+        public void J9_FinishSavesTheCsvAndWritesTheTable_AppendingThe410PointWhenTheLastIsNotZero()
         {
             string csv = Path.GetTempFileName();
             using (var meter = new Meter())
@@ -72,13 +72,11 @@ namespace FieldCal.Tests
                 Assert.Equal(new ushort[] { 2 }, meter.Written(444));
                 Assert.Equal(new[] { 0F, 0F, 0.75F, 1F, 1F, 0.25F, 0F, 0F }, new[] { 418, 450, 452, 454, 472, 474, 476, 802 }.Select(r => (float)Math.Round(meter.WrittenFloat(r), 4)));
 
-                // the run ends at 0.03, above zero: the end point is the meter's 410
-                int writes = meter.Output.Length;
-                Calibrate(app, meter, null, 1.2, 0.03);
-                App.Wait(() => meter.Output.Skip(writes).Any(l => l.StartsWith("write 476 ")));
+                // all 10 points, the last above zero: the meter's 410 is appended as an 11th
+                Calibrate(app, meter, null, 3.0, 2.0, 1.5, 1.0, 0.8, 0.5, 0.3, 0.2, 0.1, 0.01);
                 Assert.Equal(2000, meter.WrittenI32(410));
-                Assert.Equal(new ushort[] { 2 }, meter.Written(444));
-                Assert.Equal(0.975F, meter.WrittenFloat(452), 4);
+                Assert.Equal(new ushort[] { 10 }, meter.Written(444));
+                Assert.Equal(new[] { 1F, 0F }, new[] { 470, 492 }.Select(meter.WrittenFloat));
             }
             File.Delete(csv);
         }
