@@ -72,8 +72,11 @@ namespace System.Management
 
         private void Poll(object state)
         {
+            // the known list is updated before raising, so a poll that starts while a handler
+            // waits (on a busy UI thread) sees the change as known: one event per change
             string[] now = SerialPort.GetPortNames();
-            foreach (string port in creation ? now.Except(ports) : ports.Except(now))
+            string[] was = Interlocked.Exchange(ref ports, now);
+            foreach (string port in creation ? now.Except(was) : was.Except(now))
             {
                 ManagementBaseObject device = new ManagementBaseObject();
                 device.Properties.Add(new PropertyData { Name = "DeviceID", Value = port });
@@ -81,7 +84,6 @@ namespace System.Management
                 newEvent.Properties.Add(new PropertyData { Name = "TargetInstance", Value = device });
                 EventArrived?.Invoke(this, new EventArrivedEventArgs { NewEvent = newEvent });
             }
-            ports = now;
         }
     }
 }

@@ -90,7 +90,15 @@ static class Icaptor
     {
         while (count > 0)
         {
-            int got = port.Read(buffer, offset, count);
+            int got = 0;
+            try
+            {
+                got = port.Read(buffer, offset, count);
+            }
+            catch (IOException)
+            {
+                // Mono throws here ("Invalid handle") rather than returning 0
+            }
             if (got == 0)
             {
                 Environment.Exit(0);   // the cable is gone
