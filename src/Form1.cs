@@ -813,6 +813,7 @@ namespace FieldCal
                     lblPrev.Text = string.Format("{0}", intavg);
                     vels[mycalpt] = refavg;
                     ints[mycalpt++] = intavg;
+                    step++;
                     // Skip every canned point above 85% of the flow just measured. For example,
                     // after averaging 2.0 the next target is the first calpt at or below 1.7,
                     // which is 1.5.
@@ -922,6 +923,11 @@ namespace FieldCal
 
         private void btnFinish_Click(object sender, EventArgs e)
         {
+            if (mycalpt < 1)
+            {
+                statusmessage("No calibration points to send.");
+                return;
+            }
             rtbInstructions.Clear();
             rtbInstructions.SelectionColor = Color.DarkGreen;
             rtbInstructions.AppendText(string.Format("Saving Calibration...", wait));
@@ -1107,8 +1113,9 @@ namespace FieldCal
             MethodInvoker mi1 = null;
             MethodInvoker mi2 = null;
             MethodInvoker mi3 = null;
-            // Only exit code 0 enables Connect. Any other code leaves manual entry.
-            if (RefSetup.ExitCode == 0)
+            // Only exit code 0 enables Connect. Any other code, or a setup that could not be started
+            // (called from btnRefSetup_Click with no sender), leaves manual entry.
+            if (sender != null && RefSetup.ExitCode == 0)
             {
                 btnRefConnect.Invoke(mi1 = () =>
                 {
@@ -1205,8 +1212,10 @@ namespace FieldCal
 
         private void RefCollector_Exited(object sender, EventArgs e)
         {
-            RefCollector.Close();
-            RefCollector = null;
+            // Disconnect may already have closed and dropped this reader, so the sender is closed
+            // and the field cleared only if it still holds it.
+            ((Process)sender).Close();
+            Interlocked.CompareExchange(ref RefCollector, null, (Process)sender);
             // Exited is raised off the UI thread, so the UI reset is marshalled.
             this.cbFromRef.Invoke(new MethodInvoker(() =>
             {
@@ -1439,7 +1448,7 @@ namespace FieldCal
             flip = 0;
             tmrIcaptor.Enabled = false;
  
-
+            EC(sender, e);
             if (cbmA1.Checked)
             {
                 ma1 = Links.MakeLink(tbmA1, tbmA1Src.Text, true, false);
@@ -1452,69 +1461,75 @@ namespace FieldCal
             }
             Application.DoEvents();
             Thread.Sleep(500);
-                // usually homes in the second time, according to tests.
-            for (; !mbstate && flip < 5; flip++)
+            try
             {
-                // A pass counts as settled only if all four converge calls found their output
-                // already in tolerance. Up to 5 passes are made.
-                mbstate = true;
-
-                // clear first.   
-                RETRY(mi1=()=>
+                    // usually homes in the second time, according to tests.
+                for (; !mbstate && flip < 5; flip++)
                 {
-                    // Setting 802 and 812 just below the 4mA setpoints (805, 815) drives both
-                    // outputs to their low end. The write is repeated after 500 ms, and the value
-                    // read back from the linked text boxes is used.
-                    mb.WriteFloat(mbid, 802, mb.ReadFloat(mbid, 805) - .01F);
-                    mb.WriteFloat(mbid, 812, mb.ReadFloat(mbid, 815) - .01F);
-             
-                    lblTarget.Text = "4.0";
-                    Application.DoEvents();
-                    Thread.Sleep(500);
-                    mb.WriteFloat(mbid, 802, mb.ReadFloat(mbid, 805) - .01F);
-                    mb.WriteFloat(mbid, 812, mb.ReadFloat(mbid, 815) - .01F);
-                    Application.DoEvents();
-                    Thread.Sleep(500);
-                });
+                    // A pass counts as settled only if all four converge calls found their output
+                    // already in tolerance. Up to 5 passes are made.
+                    mbstate = true;
 
-                // The starting step shrinks each pass by (1 - flip/5). Pass 0 uses -10 for the 4
-                // mA end and 200 for the 20 mA end, and pass 1 uses -8 and 160.
-                mbstate &= converge(tbmA1,4, (int)(-10 * (1 - flip / 5d)), 821, lblB1);
-                mbstate &= converge(tbmA2, 4, (int)(-10 * (1 - flip / 5d)), 823, lblB2);
-
-               RETRY(mi2 =()=>
-               {
                     // clear first.   
-                    mb.WriteFloat(mbid, 802, mb.ReadFloat(mbid, 807) + .01F);
-                    mb.WriteFloat(mbid, 812, mb.ReadFloat(mbid, 817) + .01F);
-                    lblTarget.Text = "20.0";
-                    Application.DoEvents();
-                    Thread.Sleep(500);
-                    mb.WriteFloat(mbid, 802, mb.ReadFloat(mbid, 807) + .01F);
-                    mb.WriteFloat(mbid, 812, mb.ReadFloat(mbid, 817) + .01F);
-                    Application.DoEvents();
-                    Thread.Sleep(500);
-                });
-                // The 20 mA adjustments go to 820 and 822 and are shown in lblS1 and lblS2. The 4
-                // mA ones go to 821 and 823 and are shown in lblB1 and lblB2.
-                mbstate &= converge(tbmA1,20, (int)(200 * (1 - flip / 5d)), 820, lblS1);
-                mbstate &= converge(tbmA2, 20, (int)(200 * (1 - flip / 5d)), 822, lblS2);
+                    RETRY(mi1=()=>
+                    {
+                        // Setting 802 and 812 just below the 4mA setpoints (805, 815) drives both
+                        // outputs to their low end. The write is repeated after 500 ms, and the value
+                        // read back from the linked text boxes is used.
+                        mb.WriteFloat(mbid, 802, mb.ReadFloat(mbid, 805) - .01F);
+                        mb.WriteFloat(mbid, 812, mb.ReadFloat(mbid, 815) - .01F);
+             
+                        lblTarget.Text = "4.0";
+                        Application.DoEvents();
+                        Thread.Sleep(500);
+                        mb.WriteFloat(mbid, 802, mb.ReadFloat(mbid, 805) - .01F);
+                        mb.WriteFloat(mbid, 812, mb.ReadFloat(mbid, 815) - .01F);
+                        Application.DoEvents();
+                        Thread.Sleep(500);
+                    });
 
+                    // The starting step shrinks each pass by (1 - flip/5). Pass 0 uses -10 for the 4
+                    // mA end and 200 for the 20 mA end, and pass 1 uses -8 and 160.
+                    mbstate &= converge(tbmA1,4, (int)(-10 * (1 - flip / 5d)), 821, lblB1);
+                    mbstate &= converge(tbmA2, 4, (int)(-10 * (1 - flip / 5d)), 823, lblB2);
+
+                   RETRY(mi2 =()=>
+                   {
+                        // clear first.   
+                        mb.WriteFloat(mbid, 802, mb.ReadFloat(mbid, 807) + .01F);
+                        mb.WriteFloat(mbid, 812, mb.ReadFloat(mbid, 817) + .01F);
+                        lblTarget.Text = "20.0";
+                        Application.DoEvents();
+                        Thread.Sleep(500);
+                        mb.WriteFloat(mbid, 802, mb.ReadFloat(mbid, 807) + .01F);
+                        mb.WriteFloat(mbid, 812, mb.ReadFloat(mbid, 817) + .01F);
+                        Application.DoEvents();
+                        Thread.Sleep(500);
+                    });
+                    // The 20 mA adjustments go to 820 and 822 and are shown in lblS1 and lblS2. The 4
+                    // mA ones go to 821 and 823 and are shown in lblB1 and lblB2.
+                    mbstate &= converge(tbmA1,20, (int)(200 * (1 - flip / 5d)), 820, lblS1);
+                    mbstate &= converge(tbmA2, 20, (int)(200 * (1 - flip / 5d)), 822, lblS2);
+
+                }
+                // Writing zero to 802 and 812 is what Release does. It ends the forced output once the
+                // loop is done.
+                mb.WriteFloat(mbid, 802, 0F);
+                mb.WriteFloat(mbid, 812, 0F);
             }
-            // Writing zero to 802 and 812 is what Release does. It ends the forced output once the
-            // loop is done.
-            mb.WriteFloat(mbid, 802, 0F);
-            mb.WriteFloat(mbid, 812, 0F);
-            if (cbmA1.Checked)
+            finally
             {
-                Links.CloseLink(ma1);
+                if (cbmA1.Checked)
+                {
+                    Links.CloseLink(ma1);
+                }
+                if (cbmA2.Checked)
+                {
+                    Links.CloseLink(ma2);
+                }
+                btnmACal.Enabled = true;
+                tmrIcaptor.Enabled = true;
             }
-            if (cbmA2.Checked)
-            {
-                Links.CloseLink(ma2);
-            }
-            btnmACal.Enabled = true;
-            tmrIcaptor.Enabled = true;
             return;
         }
 
@@ -1548,13 +1563,14 @@ namespace FieldCal
                         mb.WriteI16(mbid, mbreg, (short)(curpt + pstep));
                     }
                     );
-                    // The register is re-read until a read succeeds, with no limit on attempts.
-                    // The write then adds pstep to this fresh value.
+                    // The register is re-read until a read succeeds, up to CALPTSMAX attempts as in
+                    // RETRY. The write then adds pstep to this fresh value.
+                    int tries = 0;
                     while(true)
                     {
                         try {
                             curpt = mb.ReadI16(mbid, mbreg);
-                        } catch (Exception) {
+                        } catch (Exception) when (++tries < CALPTSMAX) {
                             {
                                 continue;
                             }
@@ -1653,6 +1669,7 @@ namespace FieldCal
         }
         private void DC(object sender, EventArgs e)
         {
+            EC(sender, e);
             if (cbmA1.Checked)
             {
                 ma1 = Links.MakeLink(tbmA1, tbmA1Src.Text, true, false);
@@ -1785,7 +1802,7 @@ namespace FieldCal
                     }
                 }
                 // "***" is what a failed Clone Read leaves in a row, so that row is skipped.
-                if (row.Cells["Val"].Value.ToString() == "***")
+                if (row.Cells["Val"].Value?.ToString() == "***")
                 {
                     row.Cells["Val"].ToolTipText = "No Value";
                     continue;
@@ -1815,10 +1832,12 @@ namespace FieldCal
                     }
                     row.Cells["Val"].ToolTipText = "";
                 }
-                catch (NotImplementedException eek)
+                catch (Exception eek)
                 {
+                    // A row that was not written changes neither the address nor the baud rate.
                     row.Cells["Val"].ToolTipText = eek.ToString();
                     errcnt++;
+                    continue;
                 }
                 // SpecialSend 10 changes the address after the write, so every later row goes to
                 // the new mbid. Row order matters here.

@@ -59,14 +59,19 @@ namespace FieldCal
             return new ALinkedProc { Proc = proc };
         }
 
-        /// <summary>Ends the link's command.</summary>
+        /// <summary>Ends the link's command; a link that Go has closed may be closed again by EC.</summary>
         public void CloseLink(ALinkedProc link)
         {
+            if (link.Proc == null)
+            {
+                return;
+            }
             if (!link.Proc.HasExited)
             {
                 link.Proc.Kill();
             }
             link.Proc.Close();
+            link.Proc = null;
         }
     }
 }

@@ -113,6 +113,23 @@ namespace FieldCal.Tests
         }
 
         [Fact]
+        public void J15_AMeterThatStopsAnsweringEndsGoAndItsReaders()
+        {
+            using (var meter = new Meter())
+            using (var app = new App())
+            {
+                app.Connect(meter);
+                app.Type("tbmA1Src", "stubs/lj4-20 1");
+                app.Type("tbmA2src", "stubs/lj4-20 2");
+                Go(app);
+                App.Wait(() => meter.Output.Any(l => l.StartsWith("write 821 ")), 60);
+                meter.Signal("-STOP");
+                App.Wait(() => { var pgrep = Process.Start("pgrep", "-f stubs/lj4-20"); pgrep.WaitForExit(); return pgrep.ExitCode == 1; }, 30);
+                meter.Signal("-CONT");
+            }
+        }
+
+        [Fact]
         public void J15_TypedReadingsAreTakenWhenTheBoxIsLeft()
         {
             using (var meter = new Meter())

@@ -21,6 +21,8 @@ namespace FieldCal.Tests
                 using (var app = new App())
                 {
                     app.Connect(meter);
+                    app.Click("btnCloneWrite");
+                    Assert.Equal("Cloned. 7 Errors.", app.Status);
                     meter.Signal("-STOP");
                     app.Click("btnCloneRead");
                     meter.Signal("-CONT");
@@ -31,15 +33,19 @@ namespace FieldCal.Tests
 
                     app.Click("btnCloneRead");
                     Assert.Equal(MeterValues, Values(app));
+                    // a pipe ID that does not parse is counted, and the rows after it are written
+                    app.Ui(() => app.C<DataGridView>("dgvClone").Rows[1].Cells["Val"].Value = "x");
                     app.Click("btnCloneWrite");
-                    Assert.Equal("Cloned. 0 Errors.", app.Status);
+                    Assert.Equal("Cloned. 1 Errors.", app.Status);
                     Assert.Equal(new ushort[] { 1 }, meter.Written(1000));
                     Assert.Equal("Test rig", meter.WrittenText(910));
                     Assert.Equal(3F, meter.WrittenFloat(807));
-                    Assert.DoesNotContain(meter.Output, l => l.StartsWith("write 903 ") || l.StartsWith("write 900 ") || l.StartsWith("write 820 "));
+                    Assert.DoesNotContain(meter.Output, l => l.StartsWith("write 1256 ") || l.StartsWith("write 903 ") || l.StartsWith("write 900 ") || l.StartsWith("write 820 "));
 
+                    app.Ui(() => app.C<DataGridView>("dgvClone").Rows[1].Cells["Val"].Value = MeterValues[1]);
                     app.Ui(() => app.C<CheckBox>("cbFactory").Checked = true);
                     app.Click("btnCloneWrite");
+                    Assert.Equal("Cloned. 0 Errors.", app.Status);
                     Assert.Equal(0, meter.WrittenI32(900));
                     Assert.Equal(new ushort[] { 15 }, meter.Written(823));
                     Assert.DoesNotContain(meter.Output, l => l.StartsWith("write 903 "));

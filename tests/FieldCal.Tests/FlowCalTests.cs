@@ -44,6 +44,9 @@ namespace FieldCal.Tests
                 Assert.Equal("Calibration Point 1 / 7", app.Text("tbProgress"));
                 Point(app, meter, 1.2);
                 Assert.Equal("Flow 0.80m/s...", app.Text("rtbInstructions"));
+                // back on Reference Connecton, Next keeps the point saved
+                app.Click("btnGoFlowCal");
+                Assert.Equal("Flow 0.80m/s...", app.Text("rtbInstructions"));
                 Point(app, meter, 0.3);
                 Assert.Equal("Flow 0.20m/s...", app.Text("rtbInstructions"));
                 Assert.Equal("Calibration Point 5 / 7", app.Text("tbProgress"));

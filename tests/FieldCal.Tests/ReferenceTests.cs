@@ -1,4 +1,6 @@
+using System;
 using System.Diagnostics;
+using System.IO;
 using System.Windows.Forms;
 using Xunit;
 
@@ -16,6 +18,11 @@ namespace FieldCal.Tests
                 App.Wait(() => app.Status == "Quit without success.  Manual Entry Only.");
 
                 app.Ui(() => app.C<ComboBox>("cbRefs").SelectedIndex = 1);
+                // started elsewhere, the rig's setup command is not found
+                Environment.CurrentDirectory = Path.GetTempPath();
+                app.Click("btnRefSetup");
+                Assert.Equal("Quit without success.  Manual Entry Only.", app.Status);
+                Environment.CurrentDirectory = Meter.Root;
                 app.Click("btnRefSetup");
                 App.Wait(() => app.Status == "Reference setup ok!  Press Connect...");
                 Assert.True(app.Ui(() => app.C<Button>("btnRefConnect").Enabled));
