@@ -81,16 +81,29 @@ namespace FieldCal.Tests
             App.Wait(() => !app.Ui(() => app.C<Button>("btnmACal").Enabled));
         }
 
+        /// <summary>Connects and starts Go with the 4-20 mA stand-in readers linked to both boxes.</summary>
+        static void GoLinked(App app, Meter meter)
+        {
+            app.Connect(meter);
+            app.Type("tbmA1Src", "stubs/lj4-20 1");
+            app.Type("tbmA2src", "stubs/lj4-20 2");
+            Go(app);
+        }
+
+        static bool NoReaders()
+        {
+            var pgrep = Process.Start("pgrep", "-f stubs/lj4-20");
+            pgrep.WaitForExit();
+            return pgrep.ExitCode == 1;
+        }
+
         [Fact]
         public void J15_LinkedReadersTrimBothOutputs_SetAndReleaseForceThem_DcEcLink()
         {
             using (var meter = new Meter())
             using (var app = new App())
             {
-                app.Connect(meter);
-                app.Type("tbmA1Src", "stubs/lj4-20 1");
-                app.Type("tbmA2src", "stubs/lj4-20 2");
-                Go(app);
+                GoLinked(app, meter);
                 App.Wait(() => app.Ui(() => app.C<Button>("btnmACal").Enabled), 120);
                 Assert.True(Calibrated(meter));
                 Assert.Equal(new[] { 0F, 0F }, new[] { 802, 812 }.Select(meter.WrittenFloat));
@@ -106,9 +119,7 @@ namespace FieldCal.Tests
                 app.Click("button1");
                 App.Wait(() => app.Text("tbmA2") != "");
                 app.Click("button2");
-                var pgrep = Process.Start("pgrep", "-f stubs/lj4-20");
-                pgrep.WaitForExit();
-                Assert.Equal(1, pgrep.ExitCode);
+                Assert.True(NoReaders());
             }
         }
 
@@ -118,13 +129,10 @@ namespace FieldCal.Tests
             using (var meter = new Meter())
             using (var app = new App())
             {
-                app.Connect(meter);
-                app.Type("tbmA1Src", "stubs/lj4-20 1");
-                app.Type("tbmA2src", "stubs/lj4-20 2");
-                Go(app);
+                GoLinked(app, meter);
                 App.Wait(() => meter.Output.Any(l => l.StartsWith("write 821 ")), 60);
                 meter.Signal("-STOP");
-                App.Wait(() => { var pgrep = Process.Start("pgrep", "-f stubs/lj4-20"); pgrep.WaitForExit(); return pgrep.ExitCode == 1; }, 30);
+                App.Wait(NoReaders, 30);
                 meter.Signal("-CONT");
             }
         }
